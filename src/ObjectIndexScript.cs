@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ObjectIndexScript : MonoBehaviour {
+	
+	//a treasure's kind
+	public int index;
+}

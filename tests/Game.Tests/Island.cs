@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+//the island as the start builds it, on a save of the test's own
+static class Island
+{
+	public static SimManager sim;
+
+	public static SimManager Start(params (string key, int value)[] save)
+	{
+		Host.Clear();
+		Host.prefsPath = Path.Combine(Path.GetTempPath(), "island-tests-" + Environment.ProcessId + ".txt");
+		File.Delete(Host.prefsPath);
+		foreach ((string key, int value) in save) PlayerPrefs.SetInt(key, value);
+		UnityEngine.Random.seed = 7;
+		AMenu.mInstance.videoWatched = false;
+		SimManager.rewardcall = SimManager.rewardcall2 = false;
+		Host.Load(() => sim = IslandScene.Build());
+		Host.Run(3);
+		return sim;
+	}
+
+	//a button press, then a second of play
+	public static void Press(string message, object arg = null)
+	{
+		sim.gameObject.SendMessage(message, arg);
+		Host.Run(1);
+	}
+
+	public static GameObject Find(string name) => Host.Objects.First(go => go.name == name);
+	public static string Text(string name) => Find(name).GetComponent<UILabel>().text;
+	public static bool Shown(string name) => Find(name).activeSelf;
+	public static float Slider(string name) => Find(name).GetComponent<UISlider>().sliderValue;
+
+	//a field as the scene holds it
+	public static T Field<T>(object target, string name) =>
+		(T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+}
