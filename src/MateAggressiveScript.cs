@@ -179,6 +179,8 @@ public class MateAggressiveScript : MonoBehaviour {
 			initHealth = maxHealth;
 		}
 		
+		myLevel = playerLevel;
+		
 		// Health grows by 10% per level above 1: base 20 at level 5 gives ceil(28.0) = 28.
 		maxHealth = Mathf.CeilToInt(initHealth * (1 + (playerLevel  - 1)/ 10.0f));
 		// Attack grows by one sixth per level above 1: base 5 at level 4 gives ceil(7.5) = 8.
@@ -192,8 +194,6 @@ public class MateAggressiveScript : MonoBehaviour {
 		
 		//scale if it is a puppy, not a beetle
 		if (tag == "Puppy") {
-			myLevel = playerLevel;
-			
 			//determine the new scale
 			float newScale = 0.5f + (myLevel - 1) / 90.0f;
 			
@@ -202,8 +202,6 @@ public class MateAggressiveScript : MonoBehaviour {
 			myTransform.localScale = new Vector3(newScale, newScale, newScale);
 		}
 		else {
-			// For other tags myLevel is never assigned in this method, so it stays at its value
-			// from an earlier call, starting at 1.
 			float newScale = 1.0f + (myLevel - 1) / 110.0f;
 			
 			//set new scale

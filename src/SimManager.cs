@@ -458,9 +458,9 @@ public class SimManager : MonoBehaviour
         }
 
         curExperience = PlayerPrefs.GetInt("curExperience");
-        // In Start, max health is rebuilt from the saved level with a fifth of 100 per level:
-        // level 6 gives ceil(100 * 2) = 200.
-        maxHealth = Mathf.CeilToInt(100 * (1 + (curLevel - 1) / 5f));
+        // In Start, max health is rebuilt from the saved level on the GainLevel curve, half of 100
+        // per level: level 3 gives ceil(100 * 2) = 200.
+        maxHealth = Mathf.CeilToInt(100 * (1 + (curLevel - 1) / 2f));
 
         curHealth = maxHealth;
 
@@ -705,6 +705,7 @@ public class SimManager : MonoBehaviour
 
         // Each scene starts in full daylight with no transition.
         InstantDaytime();
+        InvokeRepeating("ToggleTimeOfDay", 300f, 300f);
 
         int riderIndex = PlayerPrefs.GetInt("RiderIndex");
 

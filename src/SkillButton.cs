@@ -12,9 +12,9 @@ public class SkillButton : MonoBehaviour {
 	
 	//determines whether or not cooldown is happening
 	public bool InUseSkill() {
-		// Only a negative coolTime counts as ready, so right after Start (where it is 0) this
-		// returns false. On success it re-arms the timer to coolTimeMax.
-		if (coolTime < 0.0f) {
+		// A coolTime at or below zero counts as ready, so a button that never cooled down is ready
+		// too. On success it re-arms the timer to coolTimeMax.
+		if (coolTime <= 0.0f) {
 			coolTime = coolTimeMax;
 			return true;
 		}
@@ -58,8 +58,6 @@ public class SkillButton : MonoBehaviour {
 			}
 			//finish cooldown
 			else {
-				// The timer can end slightly below zero, which is what lets InUseSkill report
-				// ready afterwards.
 				isCooling = false;
 				//reset to full cooldown
 				filledSprite.fillAmount = 0.0f;
