@@ -112,6 +112,7 @@ public static class IslandScene
 		{
 			UnityEngine.Object blank = f.FieldType == typeof(GameObject) ? new GameObject(f.Name)
 				: f.FieldType == typeof(SkillButton) ? Skill(f.Name)
+				: f.FieldType == typeof(Transform) ? new GameObject(f.Name).transform
 				: typeof(Component).IsAssignableFrom(f.FieldType) ? new GameObject(f.Name).AddComponent(f.FieldType)
 				: (UnityEngine.Object)Activator.CreateInstance(f.FieldType);
 			blank.name = f.Name;
