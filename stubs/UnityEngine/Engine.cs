@@ -84,9 +84,7 @@ namespace UnityEngine
 		public static void LogError(object message) => Console.Error.WriteLine(message);
 	}
 
-	public class YieldInstruction { }
-
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal float seconds;
 
