@@ -5,8 +5,6 @@ using Xunit;
 //SimManager: the mate, the pups, the nest, the caves and flight
 public class FamilyTests
 {
-	static readonly (string, int)[] bonded = { ("HasMate", 1), ("Mate0", 1) };
-
 	static float MateDistance() => Vector3.Distance(Island.Mate.transform.position, Island.Player.transform.position);
 
 	[Fact]
@@ -52,7 +50,7 @@ public class FamilyTests
 	[Fact]
 	public void FamilyCommandsSitIdleFollowAndSendHome()
 	{
-		Island.Start(bonded.Concat(new[] { ("HasPup1", 1), ("pup1CurrentLevel", 5), ("HasPup2", 1), ("pup2CurrentLevel", 5) }).ToArray());
+		Island.Start(Island.Bonded.Concat(new[] { ("HasPup1", 1), ("pup1CurrentLevel", 5), ("HasPup2", 1), ("pup2CurrentLevel", 5) }).ToArray());
 		GameObject mate = Island.Mate;
 		Island.Press("SetMateSit");
 		Assert.False(mate.GetComponent<MateFollowBehavior>().enabled);
@@ -85,7 +83,7 @@ public class FamilyTests
 	[Fact]
 	public void TreatsAreGainedAndFedToTheMateOncePerCooldown()
 	{
-		Island.Start(bonded.Append(("TreatCount1", 2)).ToArray());
+		Island.Start(Island.Bonded.Append(("TreatCount1", 2)).ToArray());
 		Island.Send("FeedTreat2");
 		Island.Send("FeedTreat2");
 		Island.Send("FeedTreat1");
@@ -107,7 +105,7 @@ public class FamilyTests
 	[Fact]
 	public void PackHowlLoveAndSleep()
 	{
-		SimManager sim = Island.Start(bonded);
+		SimManager sim = Island.Start(Island.Bonded);
 		GameObject mate = Island.Mate;
 		Island.Send("PackHowl");
 		Island.Send("PackHowl");
@@ -135,7 +133,7 @@ public class FamilyTests
 	[Fact]
 	public void TheNestIsDiscoveredEnteredAndLeft()
 	{
-		Island.Start(bonded);
+		Island.Start(Island.Bonded);
 		Island.Send("EnteredDen");
 		Host.Run(0.1f);
 		Assert.True(Island.Shown("denActions"));
@@ -178,7 +176,7 @@ public class FamilyTests
 	[Fact]
 	public void FlyingShowsItsTutorialOnceAndTheFamilyFlyAlong()
 	{
-		Island.Start(bonded);
+		Island.Start(Island.Bonded);
 		Island.Player.LandOnGround();
 		Assert.True(Island.Shown("takeFlightButton"));
 

@@ -44,6 +44,9 @@ static class Island
 		Host.Run(1);
 	}
 
+	//a save with mate 0 bonded
+	public static readonly (string, int)[] Bonded = { ("HasMate", 1), ("Mate0", 1) };
+
 	public static GameObject Mate => Find("mateAnimals0");
 
 	public static void Bond()

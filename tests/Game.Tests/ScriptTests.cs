@@ -4,8 +4,6 @@ using Xunit;
 //the other scripts, as the scene runs them
 public class ScriptTests
 {
-	static readonly (string, int)[] bonded = { ("HasMate", 1), ("Mate0", 1) };
-
 	static float HealthOf(GameObject enemy) => enemy.GetComponent<EnemyAggressiveScript>().GetCurHealthPercentage();
 
 	static GameObject Spawn(string prefab, Vector3 position) => (GameObject)Object.Instantiate(Island.Find(prefab), position, Quaternion.identity);
@@ -129,7 +127,7 @@ public class ScriptTests
 	[Fact]
 	public void TheMateFightsItsTargetLandingEachBiteHalfASecondIn()
 	{
-		SimManager sim = Island.Start(bonded);
+		SimManager sim = Island.Start(Island.Bonded);
 		GameObject mate = Island.Mate;
 		MateAggressiveScript fighter = mate.GetComponent<MateAggressiveScript>();
 		Animation animation = Island.Child(mate, "model").GetComponent<Animation>();
@@ -160,7 +158,7 @@ public class ScriptTests
 	[Fact]
 	public void TheMateGrowsAndStrengthensWithItsLevel()
 	{
-		Island.Start(bonded);
+		Island.Start(Island.Bonded);
 		MateAggressiveScript fighter = Island.Mate.GetComponent<MateAggressiveScript>();
 		fighter.UpdateStatsForLevel(12);
 		Assert.Equal(1.1f, Island.Mate.transform.localScale.x, 4);
@@ -173,7 +171,7 @@ public class ScriptTests
 	[Fact]
 	public void TheMateHowlsThenFollowsAgainIgnoringCommandsMeanwhile()
 	{
-		Island.Start(bonded);
+		Island.Start(Island.Bonded);
 		MateBehaviorController mate = Island.Mate.GetComponent<MateBehaviorController>();
 		mate.Howl();
 		mate.Sit();
@@ -187,7 +185,7 @@ public class ScriptTests
 	[Fact]
 	public void TheMateSleepsWakesTakesDenModeAndResets()
 	{
-		Island.Start(bonded);
+		Island.Start(Island.Bonded);
 		GameObject mate = Island.Mate;
 		MateBehaviorController controller = mate.GetComponent<MateBehaviorController>();
 		controller.GoToSleep();
@@ -209,7 +207,7 @@ public class ScriptTests
 	[Fact]
 	public void TheMateEatsASnackHeldInItsMouth()
 	{
-		SimManager sim = Island.Start(bonded);
+		SimManager sim = Island.Start(Island.Bonded);
 		GameObject sheep = sim.GetSnackSheep(1)[0];
 		Island.Mate.GetComponent<MateBehaviorController>().EatSnack(sheep);
 		Assert.Equal(Island.Find("mouthCollider").transform, sheep.transform.parent);
