@@ -47,7 +47,7 @@ public class EnemyAggressiveScript : MonoBehaviour {
 		dead = false;
 	}
 	
-	//returns whether the hit landed
+	//returns whether the enemy still stands after the hit
 	public bool Bitten(int damage, bool byPlayer, bool byFire, bool byRider) {
 		if (dead) {
 			return false;
@@ -62,7 +62,7 @@ public class EnemyAggressiveScript : MonoBehaviour {
 			SimManager.instance.KilledEnemy(experience, gameObject);
 		}
 		
-		return true;
+		return !dead;
 	}
 	
 	//stop fighting

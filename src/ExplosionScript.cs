@@ -13,6 +13,9 @@ public class ExplosionScript : MonoBehaviour {
 		// Level 0 keeps the base damage, and each level adds a fifth: base 5 at level 5 gives 10,
 		// and at level 7 gives (int)12.0 = 12.
 		projectileDamage = (int)(projectileDamage * (1 + curLevel / 5.0f));
+		
+		//the blast is over after a second
+		Destroy(gameObject, 1.0f);
 	}
 
 	//handle collisions

@@ -595,22 +595,7 @@ public class SimManager : MonoBehaviour
 
         PlayerPrefs.SetInt("PreviousLevel", activeIsland);
 
-        //load and set saved treat amounts
-        for (int i = 0; i < treatCounts.Length; i++)
-        {
-            treatCounts[i] = PlayerPrefs.GetInt("TreatCount" + i.ToString());
-            treatCountLabels[i].text = "x" + treatCounts[i].ToString();
-        }
-
-        //load and set saved fossil amounts
-        for (int i = 0; i < fossilCollection.Length; i++)
-        {
-            fossilCollection[i] = PlayerPrefs.GetInt("Fossil" + i.ToString());
-            fossilCountLabels[i].text = "x" + fossilCollection[i].ToString();
-        }
-
-        totalTreasure = PlayerPrefs.GetInt("TotalTreasure");
-        totalTreasureLabel.text = GetCommaString(totalTreasure);
+        LoadCollections();
 
         //load and set saved mate if there is one
         Transform tp = curPlayer.transform;
@@ -776,6 +761,26 @@ public class SimManager : MonoBehaviour
         // loaded.
         UpdateExperienceDisplay();
         UpdateStatsPanel();
+    }
+
+    void LoadCollections()
+    {
+        //load and set saved treat amounts
+        for (int i = 0; i < treatCounts.Length; i++)
+        {
+            treatCounts[i] = PlayerPrefs.GetInt("TreatCount" + i.ToString());
+            treatCountLabels[i].text = "x" + treatCounts[i].ToString();
+        }
+
+        //load and set saved fossil amounts
+        for (int i = 0; i < fossilCollection.Length; i++)
+        {
+            fossilCollection[i] = PlayerPrefs.GetInt("Fossil" + i.ToString());
+            fossilCountLabels[i].text = "x" + fossilCollection[i].ToString();
+        }
+
+        totalTreasure = PlayerPrefs.GetInt("TotalTreasure");
+        totalTreasureLabel.text = GetCommaString(totalTreasure);
     }
 
     // Update is called once per frame
@@ -1594,7 +1599,7 @@ public class SimManager : MonoBehaviour
     {
         if (curHealth > 0)
         {
-            DamagePlayer(dmgAmount);
+            DamagePlayer(Mathf.CeilToInt(dmgAmount * (1 - curPlayer.damageReduction)));
 
             gainHealth = false;
             iTween.ShakePosition(healthPanel, new Vector3(0.05f, 0.01f, 0), 0.2f);
@@ -1687,8 +1692,10 @@ public class SimManager : MonoBehaviour
         healthSlider.sliderValue = healthAmount;
 
         hungerSlider.sliderValue = hungerAmount;
-        // The pending invokes are cancelled first so a second reset cannot leave two timers
-        // queued.
+        // The loss stops and the pending invokes are cancelled first so a second reset cannot
+        // leave two timers queued.
+        loseHunger = false;
+        loseThirst = false;
         CancelInvoke("StartLosingHunger");
         Invoke("StartLosingHunger", loseDelay);
 
@@ -3292,17 +3299,20 @@ public class SimManager : MonoBehaviour
         {
             Destroy(pup1Animal);
             hasPup1 = false;
-            NGUITools.SetActive(pup1LockedPanel, true);
-            NGUITools.SetActive(pup1AvailablePanel, true);
         }
+        NGUITools.SetActive(pup1LockedPanel, true);
+        NGUITools.SetActive(pup1AvailablePanel, true);
 
         if (hasPup2)
         {
             Destroy(pup2Animal);
             hasPup2 = false;
-            NGUITools.SetActive(pup2LockedPanel, true);
-            NGUITools.SetActive(pup2AvailablePanel, true);
         }
+        NGUITools.SetActive(pup2LockedPanel, true);
+        NGUITools.SetActive(pup2AvailablePanel, true);
+
+        //the emptied save holds no treats, fossils or treasure
+        LoadCollections();
 
         NGUITools.SetActive(lockedAttack2Button, true);
         NGUITools.SetActive(lockedAttack3Button, true);
@@ -3407,6 +3417,7 @@ public class SimManager : MonoBehaviour
 
         bondedMateScript.isBonded = true;
         bondedMateScript.isFollowing = true;
+        bondedMateScript.SetDenMode(denIsDiscovered, true);
 
         bondedMateScript.GetLoved();
 
@@ -3779,7 +3790,7 @@ public class SimManager : MonoBehaviour
 
     /// <summary>
     /// Any fade in progress and queued toggles are stopped first so the instant switch is not
-    /// overwritten afterwards.
+    /// overwritten afterwards; the 300 s cycle then starts again from the switch.
     /// </summary>
     void ChangeTimeOfDay()
     {
@@ -3793,6 +3804,8 @@ public class SimManager : MonoBehaviour
             InstantNighttime();
         else
             InstantDaytime();
+
+        InvokeRepeating("ToggleTimeOfDay", 300f, 300f);
     }
 
     void ShowFossilPanel()

@@ -8,19 +8,22 @@ using UnityEngine;
 
 public static class IslandScene
 {
-	static readonly string[] hiddenAtLoad = { "statsPanel", "mapPanel", "infoPanel", "denPanel", "settingsPanel", "unlocksPanel", "resetPromptPanel", "targetPanel", "animalFactPanel", "bondButton", "drinkButton", "takeFlightButton", "denActions", "cantPurchaseButtons", "info_survivalPanel", "info_dinoInfoPanel", "info_controlsPanel", "altColorsPanel", "treasureCollectionPanel", "skillUpgradesPanel" };
+	static readonly string[] hiddenAtLoad = { "hudPanel", "statsPanel", "mapPanel", "infoPanel", "denPanel", "settingsPanel", "unlocksPanel", "resetPromptPanel", "targetPanel", "animalFactPanel", "bondButton", "drinkButton", "takeFlightButton", "denActions", "cantPurchaseButtons", "info_survivalPanel", "info_dinoInfoPanel", "info_controlsPanel", "altColorsPanel", "treasureCollectionPanel", "skillUpgradesPanel" };
 
 	public static SimManager Build()
 	{
 		Application.loadedLevel = 1;
 		QualitySettings.names = new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+		//authored at Medium quality
+		QualitySettings.SetQualityLevel(QualitySettings.names.Length / 2, false);
+		RenderSettings.fogEndDistance = 110;
 
 		GameObject managerObject = new GameObject("SimManager");
 		SimManager sim = managerObject.AddComponent<SimManager>();
 		managerObject.AddComponent<AudioSource>();
 
 		GameObject cameraObject = new GameObject("mainCamera") { tag = "MainCamera" };
-		cameraObject.AddComponent<Camera>();
+		cameraObject.AddComponent<Camera>().farClipPlane = 220;
 		Set(sim, "myCamController", cameraObject.AddComponent<MobileSimpleRpgCamera>());
 		Set(sim, "daytime_AmbientLightColor", new Color(1, 0.95f, 0.85f));
 		Set(sim, "nighttime_AmbientLightColor", new Color(0.1f, 0.1f, 0.3f));
@@ -106,6 +109,11 @@ public static class IslandScene
 		Set(sim, "damageTexts", Range("damageTexts", 2, i => { GameObject t = new GameObject("damageTexts" + i); t.AddComponent<UIFollowTarget>(); return t.AddComponent<HUDText>(); }));
 		Set(sim, "dinosaurInformationArray", Range("dinosaurInformationArray", 3, i => new SimManager.DinoInfo { dinoName = new[] { "Raptor", "Stegosaurus", "Rex" }[i], dinoPicName = "dinoPic" + i, aggressionAmount = 0.3f * (i + 1), healthAmount = 0.25f * (i + 2) }));
 		Set(sim, "treasureDropSounds", new[] { new AudioClip { name = "treasureDropSounds0" } });
+		SphereCollider spawnArea = new GameObject("islandSpawnCollider").AddComponent<SphereCollider>();
+		spawnArea.radius = 75;
+		Set(sim, "islandSpawnCollider", spawnArea);
+		//the island has water to drink
+		Set(sim, "canLoseWater", true);
 
 		//every other field gets a blank placeholder of its type
 		foreach (FieldInfo f in Fields(sim).Where(f => f.IsDefined(typeof(SerializeField)) && f.GetValue(sim) == null && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))

@@ -22,6 +22,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone((GameObject)original, position, rotation);
 
 		public static void Destroy(Object obj) => Host.Destroy(obj);
+		public static void Destroy(Object obj, float t) => Host.doomed.Add((obj, Time.time + t));
 	}
 
 	public class GameObject : Object

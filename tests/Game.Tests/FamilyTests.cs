@@ -27,6 +27,15 @@ public class FamilyTests
 
 		Island.Send("FoundMate", Island.Mate);
 		Assert.False(Island.Shown("bondButton"));
+		Island.Send("Attack3", 1f);
+		Assert.Single(Host.Objects, go => go.name == "fireballPrefabs(Clone)");
+
+		//with the nest found, the new mate goes home to it
+		Island.Start(("DenFound", 1));
+		Island.Bond();
+		Island.Send("SetFamilyHome");
+		Host.Run(20);
+		Assert.InRange(Vector3.Distance(Island.Mate.transform.position, new Vector3(50, 0, 50)), 0, 0.2f);
 	}
 
 	[Fact]

@@ -153,6 +153,11 @@ public class PanelTests
 		Assert.Equal(0f, Island.Player.damageReduction, 3);
 		Island.Press("ToggleNewArmor6");
 		Assert.Equal(0.1f, Island.Player.damageReduction, 3);
+
+		Island.Press("ToggleArmor3");
+		Island.sim.PlayerHit(30);
+		Host.Run(0.1f);
+		Assert.Equal(76, Island.Health);
 	}
 
 	[Fact]
@@ -160,9 +165,9 @@ public class PanelTests
 	{
 		Island.Start();
 		Island.Press("ToggleHUDPanel");
-		Assert.False(Island.Shown("hudPanel"));
-		Island.Press("ToggleHUDPanel");
 		Assert.True(Island.Shown("hudPanel") && Island.Shown("statsPanel"));
+		Island.Press("ToggleHUDPanel");
+		Assert.False(Island.Shown("hudPanel"));
 
 		Island.Press("PromptForReset");
 		Assert.True(Island.Shown("resetPromptPanel"));
@@ -173,7 +178,9 @@ public class PanelTests
 	[Fact]
 	public void ResetDataStartsANewGame()
 	{
-		Island.Start(("curLevel", 4), ("DenFound", 1), ("HasMate", 1), ("Mate0", 1), ("WearingArmor0", 1), ("ColorItems2", 1), ("HasPup1", 1));
+		Island.Start(("curLevel", 25), ("DenFound", 1), ("HasMate", 1), ("Mate0", 1), ("WearingArmor0", 1), ("ColorItems2", 1), ("HasPup1", 1),
+			("TotalTreasure", 12345), ("TreatCount1", 2));
+		Island.Press("ShowStatsPanel");
 		Island.Press("PromptForReset");
 		Island.Send("ResetData");
 		Host.Run(5);
@@ -186,6 +193,10 @@ public class PanelTests
 		Assert.DoesNotContain(Host.Objects, go => go.name == "pup1Prefab(Clone)");
 		Assert.Equal("hiddenObject", Island.Find("denMapIcon").GetComponent<UISprite>().spriteName);
 		Assert.Equal(new Vector3(0, 10, -100), Island.Player.transform.position);
+		Assert.True(Island.Shown("pup1LockedPanel") && Island.Shown("pup2LockedPanel") && Island.Shown("pup2AvailablePanel"));
+		Assert.Equal(("0", "x0"), (Island.Text("totalTreasureLabel"), Island.Text("treatCountLabels1")));
+		Island.Send("GainTreat", 1);
+		Assert.Equal(1, PlayerPrefs.GetInt("TreatCount1"));
 	}
 
 	[Fact]
@@ -248,6 +259,14 @@ public class PanelTests
 		Island.Press("SetSingleJoysticks");
 		Assert.True(!Island.Shown("dualJoysticks1") && Island.Shown("singleJoystick"));
 		Assert.Equal(0, PlayerPrefs.GetInt("ControlSettings"));
+
+		Island.Press("SetQualityMedium");
+		//a second launch: the engine's settings start afresh
+		QualitySettings.SetQualityLevel(0, false);
+		RenderSettings.fogEndDistance = 0;
+		Island.Reload();
+		SphereCollider medium = Island.Find("islandSpawnCollider").GetComponent<SphereCollider>();
+		Assert.Equal((3, 75f, 220f, 110f), (QualitySettings.GetQualityLevel(), medium.radius, Camera.main.farClipPlane, RenderSettings.fogEndDistance));
 	}
 
 	[Fact]

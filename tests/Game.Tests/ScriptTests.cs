@@ -35,6 +35,8 @@ public class ScriptTests
 		}
 		Assert.False(building.activeSelf);
 		Assert.Equal("100/3,000", Island.Text("experienceLabel"));
+		Host.Run(2);
+		Assert.DoesNotContain(Host.Objects, go => go.name == "explosionPrefab(Clone)");
 	}
 
 	[Fact]

@@ -74,15 +74,16 @@ public class SurvivalTests
 	}
 
 	[Fact]
-	public void HungerDrainsAfterTheDelayWhileThirstHoldsWithoutWaterLoss()
+	public void HungerAndThirstDrainAfterTheDelay()
 	{
 		Island.Start();
 		Host.Run(6);
 		Assert.Equal(0.5f, Island.Slider("hungerSlider"));
+		Assert.Equal(0.5f, Island.Slider("thirstSlider"));
 
 		Host.Run(3);
 		Assert.InRange(Island.Slider("hungerSlider"), 0.49f, 0.499f);
-		Assert.Equal(0.5f, Island.Slider("thirstSlider"));
+		Assert.InRange(Island.Slider("thirstSlider"), 0.49f, 0.499f);
 		Assert.Equal("49%", Island.Text("stats_hungerLabel"));
 	}
 
@@ -91,11 +92,12 @@ public class SurvivalTests
 	{
 		Island.Start();
 		while (Island.Slider("hungerSlider") > 0)
-			Host.Run(1);
+			Host.Run(0.1f);
 		int before = Island.Health;
 
+		//hunger and thirst run dry together, each costing a point a step
 		Host.Run(0.5f);
-		Assert.InRange(Island.Health, before - 30, before - 20);
+		Assert.InRange(Island.Health, before - 55, before - 45);
 	}
 
 	[Fact]
@@ -164,6 +166,12 @@ public class SurvivalTests
 		Host.Run(300);
 		Assert.True(sim.isDaytime);
 		Assert.True(sun.enabled);
+
+		Island.Send("PackSleep");
+		Host.Run(2);
+		Assert.False(sim.isDaytime);
+		Host.Run(300);
+		Assert.True(sim.isDaytime);
 	}
 
 	static List<GameObject> Dropped() => Host.Objects.Where(go => go.tag == "Treasure" && go.activeSelf).ToList();
@@ -344,9 +352,29 @@ public class SurvivalTests
 	}
 
 	[Fact]
+	public void TheMatesKillingBiteEndsItsFightAndItTakesTheNextTarget()
+	{
+		SimManager sim = Island.Start(Island.Bonded);
+		GameObject mate = Island.Mate;
+		GameObject raptor = Island.Enemy(0, mate.transform.position + new Vector3(0, 0, 13));
+		sim.UpdateTargetEnemy(raptor, "Raptor", 1f);
+		for (int i = 0; i < 1000 && !raptor.GetComponent<EnemyAggressiveScript>().dead; i++)
+			Host.Run(0.02f);
+		Host.Run(7);
+		Assert.False(mate.GetComponent<MateAggressiveScript>().enabled);
+		Assert.True(mate.GetComponent<MateFollowBehavior>().enabled);
+
+		GameObject rex = Island.Enemy(2, mate.transform.position + new Vector3(0, 0, 13));
+		sim.UpdateTargetEnemy(rex, "Rex", 1f);
+		Host.Run(5);
+		Assert.True(rex.GetComponent<EnemyAggressiveScript>().GetCurHealthPercentage() < 1f);
+	}
+
+	[Fact]
 	public void DeathRespawnsThePlayerAtTheBeachInFlight()
 	{
 		SimManager sim = Island.Start();
+		Host.Run(8);
 		Island.Player.transform.position = new Vector3(30, 5, 30);
 		sim.PlayerHit(150);
 		Assert.True(Island.Player.isDead);
@@ -358,7 +386,8 @@ public class SurvivalTests
 		Assert.True(Island.Player.isFlying);
 		Assert.Equal(new Vector3(0, 10, -100), Island.Player.transform.position);
 		Assert.Equal("100/100", Island.Text("stats_healthLabel"));
-		Assert.Equal(0.5f, Island.Slider("hungerSlider"));
+		Host.Run(9);
+		Assert.Equal((0.5f, 0.5f), (Island.Slider("hungerSlider"), Island.Slider("thirstSlider")));
 	}
 
 	[Fact]
