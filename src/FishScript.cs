@@ -76,8 +76,10 @@ public class FishScript : MonoBehaviour {
 			Invoke("TurnAround", Random.Range(minTurnTime, maxTurnTime));
 			
 			// OnDisable cancelled the ChangeSpeed chain, so calling it here restarts it.
-			// ResetMoveSpeed is not restarted, because it is only set up in Start.
 			ChangeSpeed();
+			
+			//and the speed correction that Start set up
+			InvokeRepeating("ResetMoveSpeed", 0.5f, 0.5f);
 		}
 	}
 	
@@ -169,10 +171,10 @@ public class FishScript : MonoBehaviour {
 	private void TiltFish() {
 		//pick a random direction to tilt fish
 		if (Random.Range(0, 2) == 0) {
-			LeanTween.rotateY(gameObject, myTransform.eulerAngles.y + 20.0f, 1.0f);
+			LeanTween.rotateZ(gameObject, 20.0f, 1.0f);
 		}
 		else {
-			LeanTween.rotateY(gameObject, myTransform.eulerAngles.y - 20.0f, 1.0f);
+			LeanTween.rotateZ(gameObject, -20.0f, 1.0f);
 		}
 		
 		//invoke the method again to  repeat the maneuver

@@ -127,9 +127,11 @@ public class MateAggressiveScript : MonoBehaviour {
 		myRigidbody = rigidbody;
 		
 		// initHealth keeps the unscaled maxHealth, so later level scaling always starts from the
-		// base and never compounds.
+		// base and never compounds. A level scaled before Start has set it already.
 		curHealth = maxHealth;
-		initHealth = maxHealth;
+		if (initHealth == 0) {
+			initHealth = maxHealth;
+		}
 	}
 	
 	//when it gets spawned and activated

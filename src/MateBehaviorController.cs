@@ -321,14 +321,14 @@ public class MateBehaviorController : MonoBehaviour {
 		myAnimation.CrossFade(eatAnimationName, 0.4f);
 		audio.PlayOneShot(chewSound);
 		// canAct comes back immediately, so a new command in the next 2 s can override the pending
-		// FollowPlayer. The treat is still destroyed.
+		// FollowPlayer. The eaten treat is still destroyed, even if a new one has been given.
 		canAct = true;
 		
 		//go back to following
 		Invoke("FollowPlayer", 2.0f);
 		
 		//destroy treat after eating
-		Invoke("DestroyTreat", 2.0f);
+		Destroy(curTreat, 2.0f);
 	}
 	
 	//when the player enters the den

@@ -602,9 +602,9 @@ public class SimManager : MonoBehaviour
 
         if (PlayerPrefs.HasKey("HasMate"))
         {
-            // The saved mate level is clamped to 1..50 before the experience curve is rebuilt from
-            // it.
-            mateCurrentLevel = Mathf.Clamp(PlayerPrefs.GetInt("mateCurrentLevel"), 1, 50);
+            // The saved mate level is clamped to 1..100, the cap GainExperience levels it to, before
+            // the experience curve is rebuilt from it.
+            mateCurrentLevel = Mathf.Clamp(PlayerPrefs.GetInt("mateCurrentLevel"), 1, 100);
             mateCurExperience = PlayerPrefs.GetInt("mateCurExperience");
             mateExperienceToNextLevel = Mathf.CeilToInt(baseExperience * (1 + ((mateCurrentLevel - 1) / 2f)));
 
@@ -619,6 +619,7 @@ public class SimManager : MonoBehaviour
                     thisMate.SetBondedMode(true);
                     thisMate.SetDenMode(denIsDiscovered, true);
                     mateAnimals[i].GetComponent<MateAggressiveScript>().UpdateStatsForLevel(mateCurrentLevel);
+                    currentBondIndex = i;
                 }
                 else//incorrect mate
                 {
@@ -825,13 +826,13 @@ public class SimManager : MonoBehaviour
             isRaining = true;
             rainParticles.Play();
             rainAudio.Play();
-            StartCoroutine(SoftStartAudio(rainAudio));
+            StartCoroutine("SoftStartAudio", rainAudio);
         }
         else
         {
             isRaining = false;
             rainParticles.Stop();
-            StartCoroutine(SoftStopAudio(rainAudio));
+            StartCoroutine("SoftStopAudio", rainAudio);
         }
     }
 
@@ -2382,11 +2383,11 @@ public class SimManager : MonoBehaviour
 
     /// <summary>
     /// Adds thousands separators in groups of three: 1234567 becomes "1,234,567". Any int has at
-    /// most 10 digits, plus an optional sign, so the last branch covers every value.
+    /// most 10 digits, so these branches cover every value; a minus sign goes back in front.
     /// </summary>
     string GetCommaString(int intAmount)
     {
-        string numString = intAmount.ToString();
+        string numString = intAmount.ToString().TrimStart('-');
         string finalString = string.Empty;
 
         if (numString.Length < 4)
@@ -2410,7 +2411,7 @@ public class SimManager : MonoBehaviour
             finalString = numString.Substring(0, numString.Length - 12) + "," + numString.Substring(numString.Length - 12, 3) + "," + numString.Substring(numString.Length - 9, 3) + "," + numString.Substring(numString.Length - 6, 3) + "," + numString.Substring(numString.Length - 3, 3);
         }
 
-        return finalString;
+        return (intAmount < 0 ? "-" : "") + finalString;
     }
 
     /// <summary>
@@ -3334,16 +3335,20 @@ public class SimManager : MonoBehaviour
             NGUITools.SetActive(fireUnlockables[i].lockPanel, true);
         }
 
-        //reset armor
+        //reset armor, both sets, which share slot indices
         for (int i = 0; i < armorUnlockables.Length; i++)
         {
             armorUnlockables[i].isBought = false;
+            armorUnlockables2[i].isBought = false;
 
             armorUnlockables[i].itemLabel.text = GetCommaString(armorUnlockables[i].priceForPurchase);
+            armorUnlockables2[i].itemLabel.text = GetCommaString(armorUnlockables2[i].priceForPurchase);
 
             NGUITools.SetActive(armorUnlockables[i].lockPanel, true);
+            NGUITools.SetActive(armorUnlockables2[i].lockPanel, true);
 
             armorPieces[i].SetActive(false);
+            armorPieces2[i].SetActive(false);
         }
 
         armorCount = 0;
@@ -3391,7 +3396,9 @@ public class SimManager : MonoBehaviour
 
     public void LeftMate()
     {
-        currentBondIndex = 0;
+        //a bonded mate keeps its index for the nest
+        if (!mateIsBonded)
+            currentBondIndex = 0;
         NGUITools.SetActive(bondButton, false);
     }
 
@@ -3840,7 +3847,8 @@ public class SimManager : MonoBehaviour
             denMapIcon.spriteName = "houseIcon";
         }
 
-        // This uses currentBondIndex, which LeftMate resets to 0.
+        // This uses currentBondIndex, which Start and FoundMate set and LeftMate keeps while a
+        // mate is bonded.
         if (mateIsFollowing)
         {
             mateAnimals[currentBondIndex].GetComponent<MateBehaviorController>().SetDenMode(denIsDiscovered, true);
@@ -3935,7 +3943,7 @@ public class SimManager : MonoBehaviour
         {
             rainParticles.Stop();
             StopCoroutine("SoftStartAudio");
-            StartCoroutine(SoftStopAudio(rainAudio));
+            StartCoroutine("SoftStopAudio", rainAudio);
         }
     }
 
@@ -3946,7 +3954,7 @@ public class SimManager : MonoBehaviour
             rainParticles.Play();
             StopCoroutine("SoftStopAudio");
             rainAudio.Play();
-            StartCoroutine(SoftStartAudio(rainAudio));
+            StartCoroutine("SoftStartAudio", rainAudio);
         }
     }
 

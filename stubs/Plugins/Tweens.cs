@@ -9,6 +9,7 @@ public class LeanTween : MonoBehaviour {
 		public GameObject target;
 		public string callback;
 		public float from, to, time, elapsed;
+		public bool rollZ;
 	}
 
 	private static LeanTween driver;
@@ -32,6 +33,12 @@ public class LeanTween : MonoBehaviour {
 		Add(new Tween { target = go, from = go.transform.localEulerAngles.y, to = to, time = time });
 	}
 
+	//rolls to the angle the closest way round, as the add-on does
+	public static void rotateZ(GameObject go, float to, float time) {
+		float from = go.transform.localEulerAngles.z;
+		Add(new Tween { target = go, from = from > 180 ? from - 360 : from, to = to, time = time, rollZ = true });
+	}
+
 	public static void cancel(GameObject go) {
 		tweens.RemoveAll(t => t.target == go);
 	}
@@ -49,7 +56,7 @@ public class LeanTween : MonoBehaviour {
 			float v = Mathf.Lerp(t.from, t.to, t.elapsed / t.time);
 			if (t.callback == null) {
 				Vector3 e = t.target.transform.localEulerAngles;
-				t.target.transform.localEulerAngles = new Vector3(e.x, v, e.z);
+				t.target.transform.localEulerAngles = t.rollZ ? new Vector3(e.x, e.y, v) : new Vector3(e.x, v, e.z);
 			}
 			else {
 				t.target.SendMessage(t.callback, v);

@@ -124,9 +124,9 @@ namespace UnityEngine
 		public void StartCoroutine(IEnumerator routine) => Host.StartRoutine(this, routine, null);
 
 		//a method that returns null simply ran
-		public void StartCoroutine(string methodName)
+		public void StartCoroutine(string methodName, object value = null)
 		{
-			IEnumerator routine = (IEnumerator)Host.Method(GetType(), methodName).Invoke(this, null);
+			IEnumerator routine = (IEnumerator)Host.Method(GetType(), methodName).Invoke(this, value == null ? null : new[] { value });
 			if (routine != null) Host.StartRoutine(this, routine, methodName);
 		}
 

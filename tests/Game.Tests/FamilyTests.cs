@@ -103,9 +103,15 @@ public class FamilyTests
 		GameObject treat = Island.Find("treatPrefabs1(Clone)");
 		Assert.Equal(new Vector3(0, 10, -98), treat.transform.position);
 
-		Host.Run(4.1f);
-		Assert.False(treat);
+		Host.Run(2.4f);
 		Assert.InRange(Vector3.Distance(Island.Mate.transform.position, new Vector3(0, 10, -98)), 1.9f, 2.1f);
+		//a second treat while the first is eaten: the first goes, the second stays to be eaten
+		GameObject second = new GameObject("second treat");
+		second.transform.position = new Vector3(0, 10, -90);
+		Island.Mate.GetComponent<MateBehaviorController>().EatTreat(second);
+		Host.Run(1.7f);
+		Assert.False(treat);
+		Assert.True(second);
 
 		Island.Send("GainTreat", 0);
 		Assert.Equal("1x", Island.Text("treatCountLabels0"));

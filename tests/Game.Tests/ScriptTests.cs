@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -160,9 +161,13 @@ public class ScriptTests
 	[Fact]
 	public void TheMateGrowsAndStrengthensWithItsLevel()
 	{
-		Island.Start(Island.Bonded);
+		SimManager sim = Island.Start(Island.Bonded.Append(("mateCurrentLevel", 11)).ToArray());
 		MateAggressiveScript fighter = Island.Mate.GetComponent<MateAggressiveScript>();
+		//its first fight starts it after the load scaled it: level 12 still scales the base 50
+		sim.UpdateTargetEnemy(Island.Enemy(0, Island.Mate.transform.position + new Vector3(0, 0, 15)), "Raptor", 1f);
+		Host.Run(0.1f);
 		fighter.UpdateStatsForLevel(12);
+		Assert.Equal(105, Island.Field<int>(fighter, "maxHealth"));
 		Assert.Equal(1.1f, Island.Mate.transform.localScale.x, 4);
 		Assert.Equal(15, fighter.GetAttackPower());
 		Assert.Equal(10.11f, Island.Field<float>(fighter, "movementSpeed"), 4);
