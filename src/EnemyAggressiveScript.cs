@@ -71,6 +71,6 @@ public class EnemyAggressiveScript : MonoBehaviour {
 	}
 	
 	public float GetCurHealthPercentage() {
-		return ((float)curHealth / (float)maxHealth);
+		return ((float)curHealth / maxHealth);
 	}
 }

@@ -21,7 +21,7 @@ public class ExplosionScript : MonoBehaviour {
 	//handle collisions
 	private void OnTriggerEnter(Collider col) {
 		if (col.gameObject.tag == "Enemy") {
-			EnemyAggressiveScript enemy = (EnemyAggressiveScript)col.GetComponent<EnemyAggressiveScript>();
+			EnemyAggressiveScript enemy = col.GetComponent<EnemyAggressiveScript>();
 			
 			// A dying enemy is skipped, so one explosion never damages a corpse again.
 			if (!enemy.dead) {

@@ -35,13 +35,13 @@ public class FireballScript : MonoBehaviour {
 			if (col.tag == "Enemy") {
 				// An Enemy-tagged collider must have an EnemyAggressiveScript, because the result
 				// is dereferenced right after.
-				EnemyAggressiveScript enemy = (EnemyAggressiveScript)col.GetComponent<EnemyAggressiveScript>();
+				EnemyAggressiveScript enemy = col.GetComponent<EnemyAggressiveScript>();
 			
 				//make sure it is not a dying enemy
 				if (!enemy.dead) {
 					col.GetComponent<EnemyAggressiveScript>().Bitten(projectileDamage, false, true, false);
 					
-					GameObject newExplosion = (GameObject)Instantiate(explosionPrefab, transform.position, Quaternion.identity);
+					Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 
 					// A fireball that touches a dead enemy is neither destroyed nor exploded, so
 					// it keeps flying until a later hit or the 4 second timeout.
@@ -51,7 +51,7 @@ public class FireballScript : MonoBehaviour {
 			else if (col.tag == "Building") {
 				col.GetComponent<DestructableBuildingScript>().GetHit(projectileDamage, true);
 				
-				GameObject newExplosion = (GameObject)Instantiate(explosionPrefab, transform.position, Quaternion.identity);
+				Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 
 				Destroy(gameObject);
 			}
@@ -59,7 +59,7 @@ public class FireballScript : MonoBehaviour {
 			else {
 				// Ground and Walls hits only spawn the explosion, which then applies its own
 				// damage through its trigger.
-				GameObject newExplosion = (GameObject)Instantiate(explosionPrefab, transform.position, Quaternion.identity);
+				Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 
 				Destroy(gameObject);
 			}

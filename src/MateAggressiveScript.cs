@@ -440,10 +440,9 @@ public class MateAggressiveScript : MonoBehaviour {
 	private void WalkForward(Vector3 moveSpeeds) {
 		//instead of transform.forward, should use the vector value to know where to translate
 		myAnimation.CrossFade(walkForwardAnimationName, 0.2f);
-		Vector3 moveAmount = myTransform.TransformDirection(moveSpeeds);
 		
 		// Translate moves along local Z in space units per second, independent of the physics
-		// velocity. moveAmount is not used.
+		// velocity.
 		myTransform.Translate(0.0f, 0.0f, movementSpeed * Time.deltaTime);
 	}
 	
@@ -452,7 +451,6 @@ public class MateAggressiveScript : MonoBehaviour {
 	private void WalkBackward(Vector3 moveSpeeds) {
 		myAnimation.CrossFade(walkBackwardAnimationName, 0.2f);
 		//instead of transform.forward, should use the vector value to know where to translate
-		Vector3 moveAmount = myTransform.TransformDirection(moveSpeeds);
 		
 		myTransform.Translate(0.0f, 0.0f, -movementSpeed * Time.deltaTime);
 	}
@@ -482,6 +480,6 @@ public class MateAggressiveScript : MonoBehaviour {
 	//get the current health as a percentage
 	public float GetCurHealthPercentage() {
 		// With maxHealth 0 this division gives NaN or Infinity instead of throwing.
-		return ((float)curHealth / (float)maxHealth);
+		return ((float)curHealth / maxHealth);
 	}
 }

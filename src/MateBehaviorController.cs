@@ -300,7 +300,7 @@ public class MateBehaviorController : MonoBehaviour {
 			}
 			
 			// iTween calls EatTheTreat on this object after 2 s. Until then canAct stays false.
-			iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(lerpedResult.x, lerpedResult.y, lerpedResult.z), "time", 2.0f, "easetype", "linear", "oncompletetarget", gameObject, "oncomplete", "EatTheTreat"));
+			iTween.MoveTo(gameObject, iTween.Hash("position", lerpedResult, "time", 2.0f, "easetype", "linear", "oncompletetarget", gameObject, "oncomplete", "EatTheTreat"));
 			myAnimation.CrossFade(walkAnimationName, 0.1f);
 			
 			canAct = false;
@@ -384,8 +384,7 @@ public class MateBehaviorController : MonoBehaviour {
 	{
 		// This returns the point x units from A toward B: A at (0,0,0), B at (10,0,0) and x 2 give
 		// (2,0,0). When A equals B, Normalize gives zero and the result is A.
-		Vector3 P = x * Vector3.Normalize(B - A) + A;
-		return P;
+		return x * Vector3.Normalize(B - A) + A;
 	}
 
 	//this is time based

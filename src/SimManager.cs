@@ -1635,7 +1635,7 @@ public class SimManager : MonoBehaviour
 
             // The fraction can go below zero when a hit overshoots. For example, -20 / 200 = -0.1
             // is written to the slider.
-            healthAmount = (float)curHealth / (float)maxHealth;
+            healthAmount = (float)curHealth / maxHealth;
 
             healthSlider.sliderValue = healthAmount;
         }
@@ -1824,8 +1824,7 @@ public class SimManager : MonoBehaviour
     {
         curLevel++;
 
-        int leftOverExperience = curExperience - experienceToNextLevel;
-        curExperience = leftOverExperience;
+        curExperience -= experienceToNextLevel;
 
         AudioSource.PlayClipAtPoint(levelUPSound, Vector3.zero);
 
@@ -1867,8 +1866,7 @@ public class SimManager : MonoBehaviour
     {
         mateCurrentLevel++;
 
-        int leftOverExperience = mateCurExperience - mateExperienceToNextLevel;
-        mateCurExperience = leftOverExperience;
+        mateCurExperience -= mateExperienceToNextLevel;
 
         mateExperienceToNextLevel = Mathf.CeilToInt(baseExperience * (1 + ((mateCurrentLevel - 1) / 2f)));
 
@@ -1881,8 +1879,7 @@ public class SimManager : MonoBehaviour
     {
         pup1CurrentLevel++;
 
-        int leftOverExperience = pup1CurExperience - pup1ExperienceToNextLevel;
-        pup1CurExperience = leftOverExperience;
+        pup1CurExperience -= pup1ExperienceToNextLevel;
 
         pup1ExperienceToNextLevel = Mathf.CeilToInt(baseExperience * (1 + ((pup1CurrentLevel - 1) / 2f)));
 
@@ -1901,8 +1898,7 @@ public class SimManager : MonoBehaviour
     {
         pup2CurrentLevel++;
 
-        int leftOverExperience = pup2CurExperience - pup2ExperienceToNextLevel;
-        pup2CurExperience = leftOverExperience;
+        pup2CurExperience -= pup2ExperienceToNextLevel;
 
         pup2ExperienceToNextLevel = Mathf.CeilToInt(baseExperience * (1 + ((pup2CurrentLevel - 1) / 2f)));
 
@@ -1993,7 +1989,7 @@ public class SimManager : MonoBehaviour
     /// </summary>
     void UpdateExperienceDisplay()
     {
-        experienceSlider.sliderValue = (float)curExperience / (float)(experienceToNextLevel);
+        experienceSlider.sliderValue = (float)curExperience / experienceToNextLevel;
 
         experienceLabel.text = GetCommaString(curExperience) + "/" + GetCommaString(experienceToNextLevel);
     }
@@ -2020,14 +2016,14 @@ public class SimManager : MonoBehaviour
 
         if (mateIsBonded)
         {
-            mateHappinessSlider.sliderValue = (float)mateCurExperience / (float)(mateExperienceToNextLevel);
+            mateHappinessSlider.sliderValue = (float)mateCurExperience / mateExperienceToNextLevel;
             mate_levelLabel.text = mateCurrentLevel.ToString();
             mate_attackLabel.text = mateAnimals[0].GetComponent<MateAggressiveScript>().GetAttackPower().ToString();
         }
 
         if (hasPup1)
         {
-            pup1HappinessSlider.sliderValue = (float)pup1CurExperience / (float)(pup1ExperienceToNextLevel);
+            pup1HappinessSlider.sliderValue = (float)pup1CurExperience / pup1ExperienceToNextLevel;
             pup1_levelLabel.text = pup1CurrentLevel.ToString();
             // Pups below level 5 are still eggs and show "--" for attack.
             if (pup1CurrentLevel < 5)
@@ -2042,7 +2038,7 @@ public class SimManager : MonoBehaviour
 
         if (hasPup2)
         {
-            pup2HappinessSlider.sliderValue = (float)pup2CurExperience / (float)(pup2ExperienceToNextLevel);
+            pup2HappinessSlider.sliderValue = (float)pup2CurExperience / pup2ExperienceToNextLevel;
             pup2_levelLabel.text = pup2CurrentLevel.ToString();
             if (pup2CurrentLevel < 5)
             {
@@ -3445,7 +3441,7 @@ public class SimManager : MonoBehaviour
             pup1Animal = (GameObject)Instantiate(pup1Prefab, denCenterTransform.position, Quaternion.identity);
             pup1Animal.GetComponent<MateFollowBehavior>().SetBornVariables(denCenterTransform.position);
 
-            GameObject go = (GameObject)Instantiate(breedParticles, denCenterTransform.position, Quaternion.identity);
+            Instantiate(breedParticles, denCenterTransform.position, Quaternion.identity);
 
             AudioSource.PlayClipAtPoint(breedSound, Vector3.zero);
 
@@ -3469,7 +3465,7 @@ public class SimManager : MonoBehaviour
             pup2Animal = (GameObject)Instantiate(pup2Prefab, denCenterTransform.position, Quaternion.identity);
             pup2Animal.GetComponent<MateFollowBehavior>().SetBornVariables(denCenterTransform.position);
 
-            GameObject go = (GameObject)Instantiate(breedParticles, denCenterTransform.position, Quaternion.identity);
+            Instantiate(breedParticles, denCenterTransform.position, Quaternion.identity);
 
             AudioSource.PlayClipAtPoint(breedSound, Vector3.zero);
 
