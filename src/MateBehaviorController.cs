@@ -421,7 +421,7 @@ public class MateBehaviorController : MonoBehaviour {
 		// Velocity is only cleared while the body is non-kinematic, so it must happen before the
 		// isKinematic switch below.
 		if(!eatObject.rigidbody.isKinematic){
-			eatObject.rigidbody.velocity = new Vector3(0.0f,0.0f,0.0f); 
+			eatObject.rigidbody.velocity = Vector3.zero;
 		}
 		
 		eatObject.rigidbody.isKinematic = true;

@@ -28,7 +28,7 @@ public class SimManager : MonoBehaviour
     /// Loaded from the save in Start. A missing key reads as 0.
     /// </summary>
     int curExperience = 1;
-    int experienceToNextLevel = 1000;
+    int experienceToNextLevel = baseExperience;
     int curHealth;
     int curLevel = 1;
     int maxHealth = 100;
@@ -234,7 +234,7 @@ public class SimManager : MonoBehaviour
     UILabel pup1_levelLabel, pup1_attackLabel;
 
     int pup1CurExperience = 1;
-    int pup1ExperienceToNextLevel = 1000;
+    int pup1ExperienceToNextLevel = baseExperience;
     int pup1CurrentLevel = 1;
     float pup1HappinessAmount = 0.8f;
     bool pup1LoseHappiness = false;
@@ -258,7 +258,7 @@ public class SimManager : MonoBehaviour
     UILabel pup2_levelLabel, pup2_attackLabel;
 
     int pup2CurExperience = 1;
-    int pup2ExperienceToNextLevel = 1000;
+    int pup2ExperienceToNextLevel = baseExperience;
     int pup2CurrentLevel = 1;
     float pup2HappinessAmount = 0.8f;
     bool pup2LoseHappiness = false;
@@ -290,7 +290,7 @@ public class SimManager : MonoBehaviour
     UILabel mate_levelLabel, mate_attackLabel;
 
     int mateCurExperience = 1;
-    int mateExperienceToNextLevel = 1000;
+    int mateExperienceToNextLevel = baseExperience;
     int mateCurrentLevel = 1;
     float mateHappinessAmount = 0.8f;
     bool mateLoseHappiness = false;
@@ -1670,7 +1670,7 @@ public class SimManager : MonoBehaviour
         {
             Debug.LogError("执行了3");
             curPlayer.transform.position = denCenterTransform.position;
-            curPlayer.transform.eulerAngles = new Vector3(0, 0, 0);
+            curPlayer.transform.eulerAngles = Vector3.zero;
             curPlayer.LandOnGround();
             Debug.LogError("执行了4");
         }
@@ -3266,7 +3266,7 @@ public class SimManager : MonoBehaviour
         curLevel = 1;
         maxHealth = 100;
         curExperience = 0;
-        experienceToNextLevel = 1000;
+        experienceToNextLevel = baseExperience;
         UpdateExperienceDisplay();
 
         curPlayer.ResetData(curLevel);
