@@ -14,14 +14,14 @@ public class FishScript : MonoBehaviour {
 	//speed of movement
 	private float moveSpeed = 0.04f;
 	
-	//enum for how the fish should be titled (up, down, or none)
+	//enum for how the fish should be tilted (up, down, or none)
 	private enum Tilt {
 		up,
 		down,
 		even
 	}
 	
-	private Tilt titleState = Tilt.even;
+	private Tilt tiltState = Tilt.even;
 	
 	//enum for the speed the fish should be swimming
 	

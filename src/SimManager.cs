@@ -598,7 +598,7 @@ public class SimManager : MonoBehaviour
         LoadCollections();
 
         //load and set saved mate if there is one
-        Transform tp = curPlayer.transform;
+        Transform playerTransform = curPlayer.transform;
 
         if (PlayerPrefs.HasKey("HasMate"))
         {
@@ -614,7 +614,7 @@ public class SimManager : MonoBehaviour
             {
                 if (PlayerPrefs.GetInt("Mate" + i.ToString()) == 1)//correct mate
                 {
-                    mateAnimals[i].transform.position = new Vector3(Random.Range(tp.position.x - 4, tp.position.x + 4), tp.position.y, Random.Range(tp.position.z - 4, tp.position.z + 4));
+                    mateAnimals[i].transform.position = new Vector3(Random.Range(playerTransform.position.x - 4, playerTransform.position.x + 4), playerTransform.position.y, Random.Range(playerTransform.position.z - 4, playerTransform.position.z + 4));
                     MateBehaviorController thisMate = mateAnimals[i].GetComponent<MateBehaviorController>();
                     thisMate.SetBondedMode(true);
                     thisMate.SetDenMode(denIsDiscovered, true);
@@ -2416,14 +2416,14 @@ public class SimManager : MonoBehaviour
     /// </summary>
     string GetTimeString(float tempTime)
     {
-        double minutes = Mathf.FloorToInt(tempTime);
-        double milliSeconds = tempTime - minutes;
+        double seconds = Mathf.FloorToInt(tempTime);
+        double secondFraction = tempTime - seconds;
 
-        int intMinutes = (int)minutes;
+        int intSeconds = (int)seconds;
 
-        int curMinutes = intMinutes / 60;
-        int curSeconds = (intMinutes) % 60;
-        int curMills = (int)(milliSeconds * 100);
+        int curMinutes = intSeconds / 60;
+        int curSeconds = intSeconds % 60;
+        int curHundredths = (int)(secondFraction * 100);
 
         string zeroMin = string.Empty;
         if (curMinutes < 10)
@@ -2445,17 +2445,17 @@ public class SimManager : MonoBehaviour
             zeroSec = (curSeconds.ToString());
         }
 
-        string zeroMill = string.Empty;
-        if (curMills < 10)
+        string zeroHundredths = string.Empty;
+        if (curHundredths < 10)
         {
-            zeroMill = ("0" + curMills.ToString());
+            zeroHundredths = ("0" + curHundredths.ToString());
         }
         else
         {
-            zeroMill = (curMills.ToString());
+            zeroHundredths = (curHundredths.ToString());
         }
 
-        return zeroMin + ":" + zeroSec + ":" + zeroMill;
+        return zeroMin + ":" + zeroSec + ":" + zeroHundredths;
     }
 
     void FlashScreen()
